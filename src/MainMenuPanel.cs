@@ -342,9 +342,6 @@ public class MainMenuPanel : BasePanel
         //是否已经通过第一关
         if (PlayerPrefs.HasKey("BEST_LEVEL"))
         {
-            // Init shows BEST_LEVEL as completed count and BEST_LEVEL+1 as next level, while
-            // UpdatePlayPanel shows BEST_LEVEL-1 and BEST_LEVEL. A fresh save with no key gives
-            // "1/…" and "(关卡 2)" here.
             level = PlayerPrefs.GetInt("BEST_LEVEL");
         }
         else
@@ -354,8 +351,8 @@ public class MainMenuPanel : BasePanel
         //当前播放面板数据初始化
         hasStarText.text = hasStas.ToString();
         // Total level count is 28 per grade, e.g. updateGrade 2 gives "/56".
-        levelText.text = level.ToString() + "/" + GameFacade._instance.updateGrade * 28;
-        bestLevelText.text = "(关卡 " + (level + 1).ToString() + ")";
+        levelText.text = (level - 1).ToString() + "/" + GameFacade._instance.updateGrade * 28;
+        bestLevelText.text = "(关卡 " + level.ToString() + ")";
     }
 
     public void UpdatePlayPanel()

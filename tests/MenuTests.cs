@@ -21,4 +21,18 @@ public class MenuTests
         Assert.True(Get<Animation>(LevelBtn(1)).isPlaying);
         Assert.True(Get<UnityEngine.UI.ScrollRect>(Menu + "/Panel/panelMask").vertical);
     }
+
+    private const string Summary = Content + "/main/PlayPanel/";
+
+    [Fact]
+    public void M2_SummaryShowsStarsLevelsDoneAndNextLevel()
+    {
+        Start();
+        Run("wait 3");
+        Assert.Equal(("0", "0/56", "(关卡 1)"), (Text(Summary + "StarIcon/StarNum"), Text(Summary + "levels"), Text(Summary + "PlayBtn/level")));
+
+        Start("BEST_LEVEL", 5, "STARS_1", 3, "STARS_2", 2);
+        Run("wait 3");
+        Assert.Equal(("5", "4/56", "(关卡 5)"), (Text(Summary + "StarIcon/StarNum"), Text(Summary + "levels"), Text(Summary + "PlayBtn/level")));
+    }
 }
