@@ -48,7 +48,7 @@ namespace DG.Tweening
 
     public static class ShortcutExtensions
     {
-        private static float Lerp(float from, float to, float k) => from + (to - from) * k;
+        private static float Lerp(float from, float to, float k) => k >= 1 ? to : from + (to - from) * k;
 
         public static Tweener DOLocalMoveX(this Transform target, float x, float duration)
         {
