@@ -15,7 +15,8 @@ public class LevelManager : MonoBehaviour
     }
     public int currentLevel;
     public bool isWaring;
-    public bool isCanSlice;
+    //弹窗打开时不能切割，弹窗关闭时恢复
+    public bool isCanSlice = true;
     public bool isPass;
     //当前关卡的提示动画
     public Animation hintAnim;
@@ -54,7 +55,6 @@ public class LevelManager : MonoBehaviour
         sliceTimes = 0;
         targetTimes = 0;
         isWaring = false;
-        isCanSlice = true;
         isPass = false;
         UnloadLevel();
         //关卡美术的占位
