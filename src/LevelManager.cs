@@ -28,10 +28,13 @@ public class LevelManager : MonoBehaviour
     private int sliceTimes;
     private int targetTimes;
     private GameObject levelObj;
+    //Levels.txt的每一行是一关
+    private string[] levels;
 
     private void Awake()
     {
         BEST_LEVEL = PlayerPrefs.GetInt("BEST_LEVEL", 1);
+        levels = Resources.Load<TextAsset>("Levels").text.Split('\n', StringSplitOptions.RemoveEmptyEntries);
     }
 
     /// <summary>
@@ -39,7 +42,6 @@ public class LevelManager : MonoBehaviour
     /// </summary>
     public void LoadLevel(int level)
     {
-        string[] levels = Resources.Load<TextAsset>("Levels").text.Split('\n', StringSplitOptions.RemoveEmptyEntries);
         if (level > levels.Length)
         {
             //没有更多关卡，回到主菜单
