@@ -806,6 +806,7 @@ public class PlayPanel : BasePanel
             // skipping an older level leaves BEST_LEVEL unchanged.
             if (currentLevel + 1 > LevelManager.BEST_LEVEL)
             {
+                GameFacade._instance.StopPlayHandAnim(LevelManager.BEST_LEVEL);
                 LevelManager.BEST_LEVEL = currentLevel + 1;
                 PlayerPrefs.SetInt("BEST_LEVEL", LevelManager.BEST_LEVEL);
             }
