@@ -112,21 +112,21 @@ public class PlayPanel : BasePanel
 		commentBtn.onClick.AddListener(CommentBtnClick);
 		commentCloseBtn.onClick.AddListener(CommentCloseBtnClick);
         //初始化warning
-        warningUI = transform.Find("WarningUI").transform;
+        warningUI = transform.Find("WarningUI");
         //初始化passLevelUI
-        passLevelUI = transform.Find("PassLevelUI").transform;
-        finishedUI = transform.Find("FinishedUI").transform;
-        hintUI = transform.Find("HintUI").transform;
-        skipUI = transform.Find("SkipUI").transform;
+        passLevelUI = transform.Find("PassLevelUI");
+        finishedUI = transform.Find("FinishedUI");
+        hintUI = transform.Find("HintUI");
+        skipUI = transform.Find("SkipUI");
         passTip = passLevelUI.Find("passPanel/Tip").GetComponent<Text>();
         finishedFinish = finishedUI.Find("passPanel/finish").GetComponent<Text>();
         finishedMedal = finishedUI.Find("passPanel/medals").GetComponent<Text>();
         finishedWelcome = finishedUI.Find("passPanel/welcome").GetComponent<Text>();
-        stars[0] = passLevelUI.Find("passPanel/Star1").transform;
-        stars[1] = passLevelUI.Find("passPanel/Star2").transform;
-        stars[2] = passLevelUI.Find("passPanel/Star3").transform;
+        stars[0] = passLevelUI.Find("passPanel/Star1");
+        stars[1] = passLevelUI.Find("passPanel/Star2");
+        stars[2] = passLevelUI.Find("passPanel/Star3");
         //初始化waringUI
-        warningPanel = warningUI.Find("WaringPanel").transform;
+        warningPanel = warningUI.Find("WaringPanel");
         warningSliceText = warningUI.Find("WaringPanel/SliceText").GetComponent<Text>();
         warningColseBtn = warningUI.Find("WaringPanel/CloseBtn").GetComponent<Button>();
         replayBtn = passLevelUI.Find("passPanel/ReplayBtn").GetComponent<Button>();
@@ -897,8 +897,7 @@ public class PlayPanel : BasePanel
     {
         if (bottomHintBtn.GetComponent<Animation>() )
         {
-            Animation temp = bottomHintBtn.GetComponent<Animation>();
-            temp.Stop();
+            bottomHintBtn.GetComponent<Animation>().Stop();
         }
     }
 
@@ -919,8 +918,7 @@ public class PlayPanel : BasePanel
     {
         if (bottomSkipBtn.GetComponent<Animation>())
         {
-            Animation temp = bottomSkipBtn.GetComponent<Animation>();
-            temp.Stop();
+            bottomSkipBtn.GetComponent<Animation>().Stop();
         }
     }
 
