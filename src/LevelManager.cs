@@ -14,7 +14,7 @@ public class LevelManager : MonoBehaviour
         get { return 210 + 1630 * (Math.Min((BEST_LEVEL - 1) / 28, GameFacade._instance.updateGrade - 1) + 1); }
     }
     public int currentLevel;
-    public bool isWaring;
+    public bool isWarning;
     //弹窗打开时不能切割，弹窗关闭时恢复
     public bool isCanSlice = true;
     public bool isPass;
@@ -56,7 +56,7 @@ public class LevelManager : MonoBehaviour
         currentLevel = level;
         sliceTimes = 0;
         targetTimes = 0;
-        isWaring = false;
+        isWarning = false;
         isPass = false;
         UnloadLevel();
         //关卡美术的占位
@@ -78,7 +78,7 @@ public class LevelManager : MonoBehaviour
     /// </summary>
     public void Slice(int gain)
     {
-        if (GameFacade._instance.gameState != GameState.gaming || !isCanSlice || isWaring || isPass)
+        if (GameFacade._instance.gameState != GameState.gaming || !isCanSlice || isWarning || isPass)
         {
             return;
         }
@@ -91,7 +91,7 @@ public class LevelManager : MonoBehaviour
         playPanel.UpdateBestMaxText(sliceTimes, bestMax);
         if (slicerType == SlicerType.bestMax && sliceTimes > bestMax)
         {
-            playPanel.HightLightMaxText();
+            playPanel.HighlightMaxText();
         }
         targetTimes = Math.Min(targetTimes + gain, targets);
         playPanel.UpdateTargetText(targetTimes, targets);
@@ -101,7 +101,7 @@ public class LevelManager : MonoBehaviour
         }
         else if (slicerType == SlicerType.max && sliceTimes >= bestMax)
         {
-            isWaring = true;
+            isWarning = true;
             playPanel.DisplayWarningPanel(bestMax);
         }
     }

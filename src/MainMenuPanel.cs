@@ -48,7 +48,7 @@ public class MainMenuPanel : BasePanel
     private Text tipText;
 
     public LevelBtnsPanel[] levelBtnsPanels;
-    private int hasStas = 0;
+    private int hasStars = 0;
     private int level = 0;
 
     private void Awake()
@@ -337,7 +337,7 @@ public class MainMenuPanel : BasePanel
         {
             // Init runs once from Awake, so the running total starts from the field's initial 0;
             // UpdatePlayPanel resets it before summing again.
-            hasStas += levelBtnsPanels[i].hasStars;
+            hasStars += levelBtnsPanels[i].hasStars;
         }
         //是否已经通过第一关
         if (PlayerPrefs.HasKey("BEST_LEVEL"))
@@ -349,7 +349,7 @@ public class MainMenuPanel : BasePanel
             level = 1;
         }
         //当前播放面板数据初始化
-        hasStarText.text = hasStas.ToString();
+        hasStarText.text = hasStars.ToString();
         // Total level count is 28 per grade, e.g. updateGrade 2 gives "/56".
         levelText.text = (level - 1).ToString() + "/" + GameFacade._instance.updateGrade * 28;
         bestLevelText.text = "(关卡 " + level.ToString() + ")";
@@ -357,14 +357,14 @@ public class MainMenuPanel : BasePanel
 
     public void UpdatePlayPanel()
     {
-        hasStas = 0;
+        hasStars = 0;
         for (int i = 0; i < levelBtnsPanels.Length; i++)
         {
-            hasStas += levelBtnsPanels[i].hasStars;
+            hasStars += levelBtnsPanels[i].hasStars;
         }
         level = LevelManager.BEST_LEVEL;
         //当前播放面板数据初始化
-        hasStarText.text = hasStas.ToString();
+        hasStarText.text = hasStars.ToString();
         // Here LevelManager.BEST_LEVEL is treated as the next level to play, so completed levels
         // are one less.
         levelText.text = (level - 1).ToString() + "/" + (28 * GameFacade._instance.updateGrade);

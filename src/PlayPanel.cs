@@ -41,7 +41,7 @@ public class PlayPanel : BasePanel
 
     private Text warningSliceText; 
 
-    private Button warningColseBtn;
+    private Button warningCloseBtn;
 
     private Text passTip;
 
@@ -128,7 +128,7 @@ public class PlayPanel : BasePanel
         //初始化waringUI
         warningPanel = warningUI.Find("WaringPanel");
         warningSliceText = warningUI.Find("WaringPanel/SliceText").GetComponent<Text>();
-        warningColseBtn = warningUI.Find("WaringPanel/CloseBtn").GetComponent<Button>();
+        warningCloseBtn = warningUI.Find("WaringPanel/CloseBtn").GetComponent<Button>();
         replayBtn = passLevelUI.Find("passPanel/ReplayBtn").GetComponent<Button>();
         freeHintBtn = passLevelUI.Find("passPanel/HintBtn").GetComponent<Button>();
         nextBtn = passLevelUI.Find("passPanel/NextBtn").GetComponent<Button>();
@@ -161,7 +161,7 @@ public class PlayPanel : BasePanel
 
         freeHintBtn.onClick.AddListener(FreehintBtnClick);
 
-        warningColseBtn.onClick.AddListener(UndispalyWarningPanel);
+        warningCloseBtn.onClick.AddListener(UndisplayWarningPanel);
 
         Init();
 	}
@@ -251,7 +251,7 @@ public class PlayPanel : BasePanel
         bestMaxText.text = current.ToString() + "/" + bestMax.ToString();
     }
 
-    public void HightLightMaxText()
+    public void HighlightMaxText()
     {
         bestMaxTypeText.color = Color.red;
     }
@@ -268,13 +268,13 @@ public class PlayPanel : BasePanel
         warningPanel.DOLocalMoveY(52, 0.3f);
     }
 
-    public void UndispalyWarningPanel()
+    public void UndisplayWarningPanel()
     {
         // The warning flag on the level manager is cleared only after the slide-out finishes, so
         // the warning counts as active until then.
         warningPanel.DOLocalMoveY(-2150, 0.3f).OnComplete(()=>{
             warningUI.gameObject.SetActive(false);
-            levelMng.isWaring = false;
+            levelMng.isWarning = false;
         });
     }
     #endregion
@@ -467,7 +467,7 @@ public class PlayPanel : BasePanel
         {
             bestMaxTypeText.text = "最大";
         }
-        // Resets the colour that HightLightMaxText may have set to red during the previous
+        // Resets the colour that HighlightMaxText may have set to red during the previous
         // attempt.
         bestMaxTypeText.color = new Color32(171, 171, 171, 255);
 

@@ -47,9 +47,9 @@ public class PlayTests
         Run("cut 0", "cut 0", "wait 1");
         Assert.Equal(("2/2", 52f), (Text(Play + "/WarningUI/WaringPanel/SliceText"), Host.Find(Play + "/WarningUI/WaringPanel").transform.localPosition.y));
         Run("cut 1", $"tap {Play}/WarningUI/WaringPanel/CloseBtn");
-        Assert.True(Levels.isWaring);
+        Assert.True(Levels.isWarning);
         Run("wait 1", "cut 1");
-        Assert.False(Shown(Play + "/WarningUI") || Levels.isWaring);
+        Assert.False(Shown(Play + "/WarningUI") || Levels.isWarning);
         Assert.Equal(("2/2", "0/1"), (Text(Top + "/SliceText"), Text(Top + "/TargetText")));
     }
 
