@@ -5,7 +5,7 @@ using static Game;
 public class MenuTests
 {
     [Fact]
-    public void M1_StartPlaysTheIntroThenShowsTheMenu()
+    public void StartPlaysTheIntroThenShowsTheMenu()
     {
         Start();
         string intro = Run("wait 1", $"drag {Menu}/Panel/panelMask -100");
@@ -25,7 +25,7 @@ public class MenuTests
     private const string Summary = Content + "/main/PlayPanel/";
 
     [Fact]
-    public void M2_SummaryShowsStarsLevelsDoneAndNextLevel()
+    public void SummaryShowsStarsLevelsDoneAndNextLevel()
     {
         Start();
         Run("wait 3");
@@ -37,7 +37,7 @@ public class MenuTests
     }
 
     [Fact]
-    public void M3_ScrollButtonsAndDragMoveTheListAndTintTheBackground()
+    public void ScrollButtonsAndDragMoveTheListAndTintTheBackground()
     {
         Start();
         Run("wait 3", $"tap {Menu}/Panel/GoBottomBtn", "wait 1");
@@ -67,7 +67,7 @@ public class MenuTests
     }
 
     [Fact]
-    public void M4_SettingsMuteAndUnmuteSoundAndMusic()
+    public void SettingsMuteAndUnmuteSoundAndMusic()
     {
         Start();
         string settings = Menu + "/Setting/Panel";
@@ -89,7 +89,7 @@ public class MenuTests
     private const string Gift = Menu + "/Panel/GiftPanel/GiftPanel";
 
     [Fact]
-    public void M5_GiftCodeGrantsAndShowsRewardsAndTakeHidesIt()
+    public void GiftCodeGrantsAndShowsRewardsAndTakeHidesIt()
     {
         Start();
         LORVOTECBase.Instance.RegisterGiftCode("CUT2", 3, 2);
@@ -123,7 +123,7 @@ public class MenuTests
     }
 
     [Fact]
-    public void M6_UnlockedLevelButtonSlidesInTheLevel()
+    public void UnlockedLevelButtonSlidesInTheLevel()
     {
         Start();
         Run("wait 3", $"tap {LevelBtn(1)}", "wait 1");
@@ -147,7 +147,7 @@ public class MenuTests
     }
 
     [Fact]
-    public void M7_BackOnTheMenuResumesMusicPointerAndCrossPromotion()
+    public void BackOnTheMenuResumesMusicPointerAndCrossPromotion()
     {
         Start("BEST_LEVEL", 2);
         string back = Run("wait 3", $"tap {LevelBtn(1)}", "wait 1", $"tap {Play}/TopUI/BackBtn", "wait 1");

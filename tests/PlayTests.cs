@@ -18,7 +18,7 @@ public class PlayTests
     private static LevelManager Levels => Get<LevelManager>("Scripts");
 
     [Fact]
-    public void P1_LevelCountersShowTypeSlicesTargetAndNumber()
+    public void LevelCountersShowTypeSlicesTargetAndNumber()
     {
         Enter(1);
         Assert.Equal(("最优", "0/3", "0/2", "00<color=black>1</color>"), (Text(Top + "/BestText"), Text(Top + "/SliceText"), Text(Top + "/TargetText"), Text(Play + "/BottomUI/NumLevelText/LevelText")));
@@ -29,7 +29,7 @@ public class PlayTests
     }
 
     [Fact]
-    public void P2_CutsUpdateTheCountersAndOverTheOptimumTurnRed()
+    public void CutsUpdateTheCountersAndOverTheOptimumTurnRed()
     {
         Enter(1);
         Run("cut 1", "cut 0", "cut 0");
@@ -54,7 +54,7 @@ public class PlayTests
     }
 
     [Fact]
-    public void P3_ThreeStarPassShowsStarsInTurnPraiseAndFreeHint()
+    public void ThreeStarPassShowsStarsInTurnPraiseAndFreeHint()
     {
         Enter(1);
         string stars = Run("cut 2", "wait 2");
@@ -87,7 +87,7 @@ public class PlayTests
     }
 
     [Fact]
-    public void P4_NextLoadsTheNextLevelAndResetsTheRedLabel()
+    public void NextLoadsTheNextLevelAndResetsTheRedLabel()
     {
         Enter(1);
         Run("cut 0", "cut 0", "cut 0", "cut 2", "wait 2", $"tap {Pass}/NextBtn", "wait 1");
@@ -116,7 +116,7 @@ public class PlayTests
     }
 
     [Fact]
-    public void P5_ReplayRestartsTheLevelAndTopReplaysSwingHintAndSkip()
+    public void ReplayRestartsTheLevelAndTopReplaysSwingHintAndSkip()
     {
         Enter(1);
         Run("cut 0", "cut 0", "cut 0", "cut 0", "cut 2", "wait 2", $"tap {Pass}/ReplayBtn", "wait 1");
@@ -140,7 +140,7 @@ public class PlayTests
     }
 
     [Fact]
-    public void P6_BackLeavesTheLevel()
+    public void BackLeavesTheLevel()
     {
         Enter(1);
         Assert.Contains("♪ button_back", Run($"tap {Top}/BackBtn", "wait 1", "cut 2"));
@@ -150,7 +150,7 @@ public class PlayTests
     }
 
     [Fact]
-    public void P7_HintsFreeOrByVideo()
+    public void HintsFreeOrByVideo()
     {
         Enter(1, "HINTS", 1);
         Assert.Equal("1", Text(Play + "/BottomUI/HINTBtn/Times/Num"));
@@ -186,7 +186,7 @@ public class PlayTests
     }
 
     [Fact]
-    public void P8_SkipsFreeOrByVideo()
+    public void SkipsFreeOrByVideo()
     {
         Enter(1, "SKIPS", 1);
         Run($"tap {Play}/BottomUI/SKIPBtn", "wait 1");
@@ -212,7 +212,7 @@ public class PlayTests
     }
 
     [Fact]
-    public void P9_ReviewPromptGoesToTheStoreOrCloses()
+    public void ReviewPromptGoesToTheStoreOrCloses()
     {
         Enter(1);
         Run($"tap {Top}/ReplayBtn", "wait 1", "cut 1");
@@ -236,7 +236,7 @@ public class PlayTests
     }
 
     [Fact]
-    public void P10_FailedVideoShowsAToastAndGrantsNothing()
+    public void FailedVideoShowsAToastAndGrantsNothing()
     {
         Enter(1);
         LORVOTECBase.Instance.videoCompletes = false;
